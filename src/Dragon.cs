@@ -112,7 +112,7 @@ public class Dragon : Entity {
         {
             // Each new trigger entry costs exactly 1 health; staying inside the trigger costs
             // nothing more.
-            c.GetComponent<PlayerControll>().health--;
+            c.GetComponent<PlayerControll>().Health--;
         }
         // remove the player's damage from the dragon if he is a boss
         if(c.gameObject.tag == "DeathBolt" && boss_mode)
