@@ -51,7 +51,7 @@ public static class Scenes
         archer.EnemyRun = archer.EnemyHit = Frames;
         archer.arrow = Prefab("Arrow", "Untagged", 0.1f, 0.05f, true);
         archer.arrow.AddComponent<Arrow>();
-        Knight("Berserk", -0.8f, 2, false);
+        Knight("Berserk", -0.8f, 4, false);
         Knight("Knight", -1.6f, 3, true);
     }
 
@@ -61,6 +61,8 @@ public static class Scenes
         knight.EnemyRun = knight.EnemyHit = Frames;
         knight.health = health;
         knight.isTank = isTank;
+        // Spawned from a prefab, as "NAME(Clone)"
+        Object.Instantiate(Engine.Prefab(knight.gameObject), knight.transform.position, Quaternion.identity);
     }
 
     // A floor with its top at 0 and a wall at each end
@@ -81,23 +83,24 @@ public static class Scenes
         player.runSound = new AudioClip();
         player.idleAnimation = player.runningAnimation = player.jumpingAnimation = Frames;
         player.fallingAnimation = player.touchGroundAnimation = Frames;
-        player.DeathBolt = Bolt("DeathBolt");
-        player.FireBall = Bolt("FireBall");
+        player.DeathBolt = Bolt("DeathBolt", 0.1f);
+        player.FireBall = Bolt("FireBall", 0.1f);
         player.minion = Prefab("minion");
         Minion minion = player.minion.AddComponent<Minion>();
         minion.run = Frames;
         minion.Explosion = Prefab("Explosion");
         minion.shootSound = Prefab("shootSound");
-        minion.HitCollsion = Bolt("HitCollsion");
+        minion.HitCollsion = Bolt("HitCollsion", 0.3f);
         player.minionParticle = Prefab("minionParticle");
         player.jumpSound = Prefab("jumpSound");
         player.deadSound = Prefab("deadSound");
         Make("GameMaster", 0, 0).AddComponent<GameMaster>().Player = body;
     }
 
-    private static GameObject Bolt(string name)
+    // A DeathBolt on a trigger box, still where dir stays 0
+    private static GameObject Bolt(string name, float size)
     {
-        GameObject bolt = Prefab(name, "DeathBolt", 0.1f, 0.1f, true);
+        GameObject bolt = Prefab(name, "DeathBolt", size, size, true);
         bolt.AddComponent<DeathBolt>();
         return bolt;
     }
@@ -113,7 +116,7 @@ public static class Scenes
         Dragon dragon = Make("Dragon", 0, 0.4f).AddComponent<Dragon>();
         dragon.IdleAnim = dragon.FlyingAnim = Frames;
         dragon.animateForMenu = true;
-        dragon.points = new[] { Make("Point", 0.3f, 1), Make("Point", 0, 1.3f), Make("Point", -0.3f, 1) };
+        dragon.points = new[] { Make("Point", 0.8f, 1), Make("Point", 0, 1.8f), Make("Point", -0.8f, 1) };
         Make("RotWormRay", 1.5f, 0.5f).AddComponent<RotWormRay>();
     }
 
