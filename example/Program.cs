@@ -17,7 +17,15 @@ public static class Program
             Console.WriteLine("usage: SCENE [SPELL] [mute]");
             return;
         }
-        Scenes.Build(args[0], args.Skip(1).FirstOrDefault(a => a != "mute"), args.Contains("mute"));
+        try
+        {
+            Scenes.Build(args[0], args.Skip(1).FirstOrDefault(a => a != "mute"), args.Contains("mute"));
+        }
+        catch (ArgumentException e)
+        {
+            Console.WriteLine(e.Message);
+            return;
+        }
         string line;
         while ((line = Console.ReadLine()) != null)
         {

@@ -340,4 +340,16 @@ public class JobTests
         Play("left 1", "cast 1", "wait 10");
         Assert.Equal(0, Count("DeathBolt(Clone)"));
     }
+
+    [Fact]
+    public void AnUnknownCommandOrOneWithoutItsFramesIsToldAndRunsNoFrame()
+    {
+        Scenes.Build("menu");
+        var output = new System.IO.StringWriter();
+        System.Console.SetOut(output);
+        Play("left", "wait x", "fly 3");
+        Assert.Equal(0, Time.frameCount);
+        Assert.Contains("wait needs a number of frames", output.ToString());
+        Assert.Contains("unknown command: fly 3", output.ToString());
+    }
 }
