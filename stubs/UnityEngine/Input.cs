@@ -13,7 +13,7 @@ namespace UnityEngine
 
     public enum KeyCode { A, D, W, Space }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary }
 
     public struct Touch
     {
