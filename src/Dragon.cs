@@ -49,7 +49,7 @@ public class Dragon : Entity {
         }
         
         // Fly to the first point after the player came too close
-        if (toClose && !hunt_mode)
+        if (toClose && !hunt_mode && GameMaster.GAME_MODE != "PAUSED")
         {
             // Lerp with a per-frame factor eases in: at 60 fps it covers about 0.8% of the
             // remaining gap each frame, so it slows near the point and never exactly arrives.
@@ -58,7 +58,7 @@ public class Dragon : Entity {
         }
         
         // Hunt Player
-        if(hunt_mode && GameMaster.instance.Player != null)
+        if(hunt_mode && GameMaster.GAME_MODE != "PAUSED" && GameMaster.instance.Player != null)
         {
             // Enable Collider
             gameObject.GetComponent<BoxCollider2D>().size = new Vector2(0.75f,0.75f);

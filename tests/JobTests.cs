@@ -314,12 +314,16 @@ public class JobTests
     }
 
     [Theory]
-    [InlineData("DEATHBOLT")]
-    [InlineData("MINION")]
-    public void WhilePausedFoesMinionsAndBoltsStandStill(string spell)
+    [InlineData("level", "DEATHBOLT")]
+    [InlineData("level", "MINION")]
+    [InlineData("boss", null)]
+    public void WhilePausedFoesMinionsBoltsAndDragonsStandStill(string scene, string spell)
     {
-        Scenes.Build("level", spell);
-        Play("wait 1", "left 1", "cast 1", "wait 2", "pause");
+        Scenes.Build(scene, spell);
+        Play("wait 1");
+        // Close to the level's resting dragon, so that it flies off
+        Place("Player", 1.2f);
+        Play("left 1", "cast 1", "wait 2", "pause");
         var scripted = Engine.Objects.Where(o => o.GetComponent<MonoBehaviour>() != null && o.tag != "Player").ToList();
         var places = scripted.Select(o => o.transform.position).ToList();
         Play("wait 30");
