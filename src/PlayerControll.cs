@@ -61,6 +61,7 @@ public class PlayerControll : Entity
 	private float timeStep;
 	private string playsoundstring;
     private bool jumpSoundCanPlay = true;
+    private bool isDying;
 
 	/// <summary>
 	/// While true, the fail-safe timer counts down with the box collider left as a trigger.
@@ -103,10 +104,10 @@ public class PlayerControll : Entity
             RayCastFloor();
             PlaySoundFiles();
 
-            // Runs every frame while health is zero or below, so DestroyPlayer can be started more
-            // than once.
-            if (Health <= 0)
+            // Death is handled once: DestroyPlayer starts on the first frame at zero health.
+            if (Health <= 0 && !isDying)
             {
+                isDying = true;
                 StartCoroutine("DestroyPlayer");
             }
         }else if (GameMaster.GAME_MODE == "PAUSED")
