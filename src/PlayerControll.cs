@@ -159,8 +159,8 @@ public class PlayerControll : Entity
 			dmg = 1;
 			DeathBolt.GetComponent<DeathBolt> ().dir = transform.localScale.x;
 			Instantiate(DeathBolt, shootPosition, transform.rotation);
-			// The second bolt spawns 0.2 to the right in either facing.
-			shootPosition.x+=0.2f;
+			// The second bolt spawns 0.2 further ahead on the side the player faces.
+			shootPosition.x+=0.2f * transform.localScale.x;
 			Instantiate(DeathBolt, shootPosition, transform.rotation);
 			canShoot = false;
 			StartCoroutine("ShootCooldown");
