@@ -241,7 +241,7 @@ public class PlayerControll : Entity
             transform.Translate(Vector2.right * speed * Time.deltaTime);
             isFlipped = false;
 
-            if (canJump)
+            if (canJump && curAnimation != "touchground")
             {
                 curAnimation = "run";
             }
@@ -253,7 +253,7 @@ public class PlayerControll : Entity
             transform.Translate(Vector2.right * -speed * Time.deltaTime);
             isFlipped = true;
 
-            if (canJump)
+            if (canJump && curAnimation != "touchground")
             {
                 curAnimation = "run";
             }
@@ -267,7 +267,9 @@ public class PlayerControll : Entity
             {
                 playsoundstring = "null";
             }
-            curAnimation = "idle";
+            // The landing animation plays out until ResetAnimation ends it.
+            if (curAnimation != "touchground")
+                curAnimation = "idle";
             rigidbody2D.velocity = new Vector2(0, rigidbody2D.velocity.y);
         }
 	}
