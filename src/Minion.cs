@@ -58,19 +58,19 @@ public class Minion : Entity {
         speed = 0.1f;
         Vector2 leftDir    = -Vector2.right;
         
-        RaycastHit2D [] hits = Physics2D.RaycastAll(transform.position, leftDir, 0.1f);
+        RaycastHit2D [] leftHits = Physics2D.RaycastAll(transform.position, leftDir, 0.1f);
 
         Debug.DrawRay(transform.position, leftDir * 0.1f, Color.red);
         
-        foreach(RaycastHit2D c in hits)
+        foreach(RaycastHit2D hit in leftHits)
         {
-            if(c.collider.tag == "Floor")
+            if(hit.collider.tag == "Floor")
             {
                 // Starts a new coroutine on every frame a hit is seen, so several may be pending;
                 // the first to finish destroys the object.
                 StartCoroutine ("DestroyInSec");
             }
-            if(c.collider.tag == "Enemy")
+            if(hit.collider.tag == "Enemy")
             {
                 StartCoroutine ("DestroyInSec");
             }
@@ -78,17 +78,17 @@ public class Minion : Entity {
         
         Vector2 rightDir    = Vector2.right;
         
-        RaycastHit2D [] hits2 = Physics2D.RaycastAll(transform.position, rightDir, 0.1f);
+        RaycastHit2D [] rightHits = Physics2D.RaycastAll(transform.position, rightDir, 0.1f);
 
         Debug.DrawRay(transform.position, rightDir * 0.1f, Color.red);
         
-        foreach(RaycastHit2D c in hits2)
+        foreach(RaycastHit2D hit in rightHits)
         {
-            if(c.collider.tag == "Floor")
+            if(hit.collider.tag == "Floor")
             {
                 StartCoroutine ("DestroyInSec");
             }
-            if(c.collider.tag == "Enemy")
+            if(hit.collider.tag == "Enemy")
             {
                 StartCoroutine ("DestroyInSec");
             }

@@ -449,22 +449,22 @@ public class PlayerControll : Entity
 		Vector2 dir = -Vector2.up;
         
 		// Two short rays 0.03 either side of centre, so standing on an edge still counts as floor.
-		Vector2 RayPos1= new Vector2(transform.position.x-0.03f, transform.position.y-0.1f);
-		Vector2 RayPos2= new Vector2(transform.position.x+0.03f, transform.position.y-0.1f);
+		Vector2 leftRayPos= new Vector2(transform.position.x-0.03f, transform.position.y-0.1f);
+		Vector2 rightRayPos= new Vector2(transform.position.x+0.03f, transform.position.y-0.1f);
 
-		RaycastHit2D[] hit = Physics2D.RaycastAll (RayPos1, dir, 0.01f);
-		Debug.DrawRay(RayPos1, dir*0.01f,Color.red);
-		foreach(RaycastHit2D hit2 in hit) {
+		RaycastHit2D[] leftHits = Physics2D.RaycastAll (leftRayPos, dir, 0.01f);
+		Debug.DrawRay(leftRayPos, dir*0.01f,Color.red);
+		foreach(RaycastHit2D hit in leftHits) {
 			// Only sets canJump; it is cleared only by CantJump.
-			if(hit2.collider.tag == "Floor") {
+			if(hit.collider.tag == "Floor") {
                 canJump = true;
 			}
 		}
 		
-		RaycastHit2D[] hit3 = Physics2D.RaycastAll (RayPos2, dir, .01f);
-		Debug.DrawRay(RayPos2, dir*.01f, Color.red);
-		foreach(RaycastHit2D hit2 in hit3) {
-			if(hit2.collider.tag == "Floor") {
+		RaycastHit2D[] rightHits = Physics2D.RaycastAll (rightRayPos, dir, .01f);
+		Debug.DrawRay(rightRayPos, dir*.01f, Color.red);
+		foreach(RaycastHit2D hit in rightHits) {
+			if(hit.collider.tag == "Floor") {
                 canJump = true;
 			}
 		}
