@@ -96,7 +96,7 @@ public static class Program
                 + (sprite.enabled && obj.activeSelf ? " shown" : " hidden") + FormattableString.Invariant($" alpha {sprite.color.a:0.00}"));
         }
         bool running = PlayerControll.instance != null && PlayerControll.instance.GetComponent<AudioSource>().isPlaying;
-        Console.WriteLine($"GAME_MODE {GameMaster.GAME_MODE} hasKey {GameMaster.hasKey} COINT_AMT {GameMaster.COINT_AMT} COINS {StatList.COINS} "
+        Console.WriteLine($"GAME_MODE {GameMaster.GAME_MODE} hasKey {GameMaster.hasKey} COIN_AMT {GameMaster.COIN_AMT} COINS {StatList.COINS} "
             + $"At_Screen {MainMenuController.At_Screen} DragonGrounded {DragonBossHandler.DragonGrounded} runSound {running}");
     }
 }

@@ -52,7 +52,7 @@ public class Entity : MonoBehaviour
         if (isPlayer)
             StatList.COINS += coins;
         else
-            GameMaster.COINT_AMT += coins;
+            GameMaster.COIN_AMT += coins;
     }
 
     // The screen's width is four strips, from the left: LEFT, RIGHT, B (spell), A (jump)

@@ -9,7 +9,7 @@ public class GameMaster : MonoBehaviour
     public GameObject Player;
 
     public static string GAME_MODE = "PLAYING";
-    public static int COINT_AMT;
+    public static int COIN_AMT;
     public static bool hasKey;
 
     void Start()

@@ -410,8 +410,8 @@ public class PlayerControll : Entity
 	IEnumerator DestroyPlayer(){
         yield return new WaitForSeconds (0.15f);
         // Passes the coins collected before the count is cleared.
-        AreYouDead(GameMaster.COINT_AMT, true);
-        GameMaster.COINT_AMT = 0;
+        AreYouDead(GameMaster.COIN_AMT, true);
+        GameMaster.COIN_AMT = 0;
         GameMaster.GAME_MODE = "GAMEOVER";
             if (StatList.IS_MUTED == false)
             {

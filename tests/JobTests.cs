@@ -13,7 +13,7 @@ public class JobTests
     public JobTests()
     {
         GameMaster.GAME_MODE = "PLAYING";
-        GameMaster.COINT_AMT = 0;
+        GameMaster.COIN_AMT = 0;
         GameMaster.hasKey = false;
         StatList.COINS = 0;
         DragonBossHandler.DragonGrounded = false;
@@ -100,7 +100,7 @@ public class JobTests
     {
         Scenes.Build("level", null, mute);
         Play("wait 1");
-        GameMaster.COINT_AMT = 6;
+        GameMaster.COIN_AMT = 6;
         Place("Player", At("Archer").x + 0.2f);
         Play("left 8");
         Assert.Equal(2, Health("Player"));
@@ -109,7 +109,7 @@ public class JobTests
         Assert.Null(Find("Player"));
         Assert.Equal("GAMEOVER", GameMaster.GAME_MODE);
         Assert.Equal(6, StatList.COINS);
-        Assert.Equal(0, GameMaster.COINT_AMT);
+        Assert.Equal(0, GameMaster.COIN_AMT);
         Assert.Equal(mute ? 0 : 1, Count("deadSound(Clone)"));
     }
 
@@ -201,7 +201,7 @@ public class JobTests
         Scenes.Build("level");
         Play("wait 1", "cast 1", "wait 80");
         Assert.Null(Find("Archer"));
-        Assert.Equal(6, GameMaster.COINT_AMT);
+        Assert.Equal(6, GameMaster.COIN_AMT);
     }
 
     [Fact]
@@ -212,7 +212,7 @@ public class JobTests
         Place("Berserk", 0.45f);
         Play("cast 1", "wait 30");
         Assert.Null(Find("Berserk"));
-        Assert.Equal(6, GameMaster.COINT_AMT);
+        Assert.Equal(6, GameMaster.COIN_AMT);
         Assert.Equal(0, Count("minion(Clone)"));
 
         Play("left 1", "cast 1", "wait 230");
