@@ -311,7 +311,7 @@ public class PlayerControll : Entity
         
 
 		if (StatList.IS_MUTED == false) {
-			//SowndystringChecks
+			//SOUND STRING CHECKS
 			if (BUTTON_LEFT || BUTTON_RIGHT && canJump) {
 				if (collidingWallLeft == false || collidingWallRight == false) {
 					playsoundstring="run";
